@@ -49,7 +49,7 @@ namespace Itenso.Rtf.Model
         // ----------------------------------------------------------------------
         protected override bool IsEqual(object obj)
         {
-            var visual = obj as RtfVisualStyled;
+            var visual = obj as RtfVisualFormatted;
 
             return visual != null && 
                 base.IsEqual( visual ) && Alignment == visual.Alignment && InTable == visual.InTable;

@@ -1,0 +1,13 @@
+namespace Itenso.Rtf
+{
+
+	// ------------------------------------------------------------------------
+	public interface IRtfVisualText : IRtfVisualFormatted
+	{
+
+		// ----------------------------------------------------------------------
+		string Text { get; }
+
+	} // interface IRtfVisualText
+
+} // namespace Itenso.Rtf
