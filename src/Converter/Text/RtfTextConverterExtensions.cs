@@ -21,6 +21,15 @@ namespace Itenso.Rtf.Converter.Text {
         private static string LockCache = "1";
 
         #endregion
+
+        /// <summary>
+        /// Every conversion runs after the runtime set-up, which registers the code pages that
+        /// the document server's RTF reader needs.
+        /// </summary>
+        static RtfTextConverterExtensions() {
+            RichEditRuntimeCompatibility.EnsureConfigured();
+        }
+
         #region Public Methods and Operators
 
         /// <summary>
