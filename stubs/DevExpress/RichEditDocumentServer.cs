@@ -89,11 +89,11 @@ namespace DevExpress.XtraRichEdit
                     AppendHtmlText(Regex.Replace(HtmlEntity.DeEntitize(textNode.Text), @"\s+", " "), bold, foreColor);
                     continue;
                 }
-                string style = child.GetAttributeValue("style", string.Empty);
                 if (child.NodeType != HtmlNodeType.Element || child.Name is "head" or "script" or "style")
                 {
                     continue;
                 }
+                string style = child.GetAttributeValue("style", string.Empty);
                 if (child.Name == "br")
                 {
                     AppendHtmlText("\r\n", bold, foreColor);
