@@ -1,6 +1,7 @@
 using System.IO;
 using System.Linq;
 using System.Text;
+using System.Threading.Tasks;
 using Itenso.Rtf;
 using Itenso.Rtf.Converter.Text;
 using Itenso.Rtf.Interpreter;
@@ -10,7 +11,6 @@ using Xunit;
 
 namespace Rtf.Tests
 {
-    // The extension methods share one text converter, so all calls to them stay in this class.
     public class InterpreterTests
     {
         private const string Document = @"{\rtf1\ansi\ansicpg1252\deff0{\fonttbl{\f0\fswiss\fcharset0 Arial;}{\f1\fnil\fcharset2 Symbol;}{\f2\fnil\fcharset204 Arial Cyr;}}
@@ -40,6 +40,15 @@ after \{braces\} and \\backslash\emdash end\par
                 "Привет", "", "A\tB\t", "after {braces} and \\backslash—end");
             Assert.Equal(expected, Document.GetPlainTextFromRtf_UsingITENSO());
             Assert.Equal("other", @"{\rtf1 other\par}".GetPlainTextFromRtf_UsingITENSO());
+            // Threads of their own, so that conversions overlap even while other tests take the pool.
+            Task.WaitAll(Enumerable.Range(0, 4).Select(thread => Task.Factory.StartNew(() =>
+            {
+                for (int i = 0; i < 20; i++)
+                {
+                    string[] lines = Enumerable.Repeat("line " + thread + "." + i, 1000).ToArray();
+                    Assert.Equal(string.Join("\r\n", lines), (@"{\rtf1 " + string.Join(@"\par ", lines) + @"\par}").GetPlainTextFromRtf_UsingITENSO());
+                }
+            }, TaskCreationOptions.LongRunning)).ToArray());
         }
 
         [Fact]

@@ -1,6 +1,8 @@
 using System;
 using System.Drawing;
+using System.Linq;
 using System.Text;
+using System.Threading.Tasks;
 using DevExpress.XtraRichEdit;
 using Itenso.Rtf.Converter.Text;
 using Xunit;
@@ -42,6 +44,20 @@ namespace Rtf.Tests
             Assert.Equal(html, RtfTextConverterExtensions.GetFormattedText_UsingCache(TypeOfText.RTF, TypeOfText.HTML, rtf, "Arial"));
             RtfTextConverterExtensions.ClearRichEditCache();
             Assert.Equal(html, RtfTextConverterExtensions.GetFormattedText_UsingCache(TypeOfText.RTF, TypeOfText.HTML, rtf, "Arial"));
+
+            // Threads of their own, so that conversions and clearing overlap even while other tests take the pool.
+            Task.WaitAll(Enumerable.Range(0, 4).Select(thread => Task.Factory.StartNew(() =>
+            {
+                for (int i = 0; i < 50; i++)
+                {
+                    if (i % 10 == 0)
+                    {
+                        RtfTextConverterExtensions.ClearRichEditCache();
+                    }
+                    string line = "line " + thread + "." + i;
+                    Assert.Equal(line, RtfTextConverterExtensions.GetFormattedText_UsingCache(TypeOfText.RTF, TypeOfText.PLAIN_TEXT, @"{\rtf1 " + line + @"\par}"));
+                }
+            }, TaskCreationOptions.LongRunning)).ToArray());
         }
 
         [Fact]

@@ -124,9 +124,11 @@ namespace Itenso.Rtf.Converter.Text {
                 // reads depend on the machine's locale.
                 stream = StringToStream(rtf, Encoding.Default, ref streamWriter);
                 // A null logger is passed, so interpretation runs without file logging; the plain
-                // text is read back from the shared converter.
-                RtfInterpreterTool.Interpret(stream, rtfInterpreterTool, textConverter);
-                outputPlainText_Value = textConverter.PlainText;
+                // text is read back from the shared converter, which one call at a time holds.
+                lock (textConverter) {
+                    RtfInterpreterTool.Interpret(stream, rtfInterpreterTool, textConverter);
+                    outputPlainText_Value = textConverter.PlainText;
+                }
                 // TrimEnd with an empty array removes all trailing whitespace, not just the final
                 // CRLF. For example, "abc \r\n" becomes "abc".
                 if (!string.IsNullOrWhiteSpace(outputPlainText_Value) && outputPlainText_Value.EndsWith("\r\n")) {
@@ -185,11 +187,13 @@ namespace Itenso.Rtf.Converter.Text {
 
         /// <summary>
         /// All calls share one cached control, which is cleared before each conversion instead of
-        /// being recreated.
+        /// being recreated. A conversion holds the cache's lock until it is done.
         /// </summary>
         public static string GetFormattedText_UsingCache(TypeOfText inputFormat, TypeOfText outputFormat, string input, string fontName = null) {
-            InitOrDisposeCache(false);
-            return GetFormattedText(inputFormat, outputFormat, input, ref non_VisualRichEditControl_cache, fontName);
+            lock (LockCache) {
+                InitOrDisposeCache(false);
+                return GetFormattedText(inputFormat, outputFormat, input, ref non_VisualRichEditControl_cache, fontName);
+            }
         }
 
         /// <summary>
