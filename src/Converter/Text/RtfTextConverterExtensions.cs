@@ -80,7 +80,7 @@ namespace Itenso.Rtf.Converter.Text {
             string markedTextRTF = string.Empty;
 
             if (!string.IsNullOrWhiteSpace(plainText) && positions != null) {
-                RichEditDocumentServer richEdit = new RichEditDocumentServer();
+                using RichEditDocumentServer richEdit = new RichEditDocumentServer();
                 richEdit.Text = plainText;
 
                 foreach (Tuple<int, int> item in positions) {
@@ -287,7 +287,7 @@ namespace Itenso.Rtf.Converter.Text {
         public static bool IsRTF(this string textToCheckFormat) {
             bool isRTF = false;
             if (!string.IsNullOrWhiteSpace(textToCheckFormat)) {
-                RichEditDocumentServer richEdit = new RichEditDocumentServer();
+                using RichEditDocumentServer richEdit = new RichEditDocumentServer();
                 //DOT NOT REMOVE THIS DELEGATE METHOD INVOCATION IS USED TO CHECK RTF OR NOT.
                 richEdit.InvalidFormatException += (object sender, RichEditInvalidFormatExceptionEventArgs e) => {
                     // The lambda captures the local, so the handler's ref assignment reaches
