@@ -110,7 +110,7 @@ namespace Itenso.Rtf.Converter.Text {
         public static string GetPlainTextFromRtf_UsingITENSO(this string rtf) {
             string outputPlainText_Value = null;
 
-            RtfInterpreterListenerFileLogger rtfInterpreterTool = null;
+            RtfInterpreterListenerFileLogger rtfInterpreterLogger = null;
 
             // textConvertSettings is the same object given to the shared textConverter, so setting
             // BulletText here changes the bullet output of every later conversion.
@@ -126,7 +126,7 @@ namespace Itenso.Rtf.Converter.Text {
                 // A null logger is passed, so interpretation runs without file logging; the plain
                 // text is read back from the shared converter, which one call at a time holds.
                 lock (textConverter) {
-                    RtfInterpreterTool.Interpret(stream, rtfInterpreterTool, textConverter);
+                    RtfInterpreterTool.Interpret(stream, rtfInterpreterLogger, textConverter);
                     outputPlainText_Value = textConverter.PlainText;
                 }
                 // TrimEnd with an empty array removes all trailing whitespace, not just the final
