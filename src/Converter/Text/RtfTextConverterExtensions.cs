@@ -129,10 +129,10 @@ namespace Itenso.Rtf.Converter.Text {
                     RtfInterpreterTool.Interpret(stream, rtfInterpreterLogger, textConverter);
                     outputPlainText_Value = textConverter.PlainText;
                 }
-                // TrimEnd with an empty array removes all trailing whitespace, not just the final
-                // CRLF. For example, "abc \r\n" becomes "abc".
+                // TrimEnd removes all trailing whitespace, not just the final CRLF. For example,
+                // "abc \r\n" becomes "abc".
                 if (!string.IsNullOrWhiteSpace(outputPlainText_Value) && outputPlainText_Value.EndsWith("\r\n")) {
-                    outputPlainText_Value = outputPlainText_Value.TrimEnd(new char[] { });
+                    outputPlainText_Value = outputPlainText_Value.TrimEnd();
                 }
             }
             finally {
@@ -177,7 +177,6 @@ namespace Itenso.Rtf.Converter.Text {
         /// </summary>
         private static MemoryStream StringToStream(string input, Encoding enc, ref StreamWriter streamWriter) {
             var stream = new MemoryStream();
-            streamWriter = null;
             streamWriter = new StreamWriter(stream, enc);
             streamWriter.Write(input);
             streamWriter.Flush();
